@@ -1,0 +1,52 @@
+using UnityEngine;
+using PathologicalGames;
+
+public class TurnSpeedController : PoolableItemController {
+	private GameObject myCollider;
+	private CollectibleCollisionController collisionController;
+	private GameObject pivot;
+	public bool faster = true;
+	// Use this for initialization
+	void Awake () {
+		base.Awake();
+		PoolName = SpawnParams.COLLECTIBLES_POOL_NAME;
+		myCollider = GameUtils.FindChild(gameObject, "my_collider");
+		collisionController = myCollider.GetComponent<CollectibleCollisionController>();
+		collisionController.collisionWithHero = HeroCollided;
+		pivot = GameUtils.FindChild(gameObject, "pivot");
+	}
+	
+	public void OnSpawned() {
+
+    }
+
+	public void OnDespawned() {
+		itemStatic = false;
+    }
+
+	public void HeroCollided() {
+		Vector3 starsPos = new Vector3(transform.position.x, transform.position.y, transform.position.z - 105f);
+		spawnController.SpawnStarsBloom(starsPos);
+		if(faster) {
+			gameController.EnableTurnFast();
+		} else {
+			gameController.EnableTurnSlow();
+		}
+		DestroyItem();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if(itemStatic) {
+			base.Update();
+		} else {
+			checkInterval += Time.deltaTime;
+			if(checkInterval > 0.3f) {
+				checkInterval = 0;
+				if(IsOutOfBottom()) {
+					DestroyItem();
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class FanfareItemController : MonoBehaviour {
+
+	public void FanfareItemDone(){
+		Destroy(this.gameObject);
+	}
+}
