@@ -17,7 +17,7 @@ public class WaterDarkWaveController : LightPoolableController {
 	
 	void Update () {
 		if (!doUpdate) return;
-		if (GameState.SCREEN != GameState.Screen.GAME) return;
+		if (GameState.SCREEN != GameState.GameScreen.GAME) return;
 		if (GameState.CURRENT_STATE != GameState.State.GAME_PLAY) return;
 		float yLocal = this.transform.localPosition.y;
 		this.transform.Translate( Vector3.down * Time.deltaTime * GameState.WATER_DARK_WAVE_SPEED, Space.World);

@@ -39,13 +39,13 @@ public class PermanentFeatureController : MonoBehaviour {
 	public void UpdatePrice(){
 		if(featureName == "doubler"){
 			if(!PersistManager.IsDoublerPermanent()){
-				featurePrice.text = Unibill.Impl.UnibillPaymentController.PERMANENT_DOUBLER_PRICE;
+				featurePrice.text = UnibillPaymentController.PERMANENT_DOUBLER_PRICE;
 				featurePrice.Commit();
 			}
 
 		}else if(featureName == "upgrade_all"){
 			if(!PersistManager.IsUpgradeAllPermanent()){
-				featurePrice.text = Unibill.Impl.UnibillPaymentController.PERMANENT_UPGRADE_ALL_PRICE;
+				featurePrice.text = UnibillPaymentController.PERMANENT_UPGRADE_ALL_PRICE;
 				featurePrice.Commit();
 			}
 		}

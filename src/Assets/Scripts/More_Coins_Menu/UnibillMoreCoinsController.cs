@@ -1,5 +1,4 @@
 using UnityEngine;
-using Unibill.Impl;
 
 public class UnibillMoreCoinsController : MonoBehaviour {
 

@@ -1,0 +1,5 @@
+public enum NotifyEffect {
+	GO_IN,
+	SCALE_UP,
+	SIDE
+}

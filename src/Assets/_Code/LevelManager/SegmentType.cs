@@ -1,0 +1,12 @@
+public enum SegmentType {
+	SEG_7,
+	SEG_7_START,
+	SEG_7_END,
+	SEG_7_9_GLUE,
+	SEG_9,
+	SEG_9_START,
+	SEG_9_END,
+	SEG_9_7_GLUE,
+	SEG_9_CHASE,
+	SEG_9_BOSS
+}

@@ -1,0 +1,7 @@
+public enum HeroState {
+	NORMAL,
+	HERO_PLAYING,
+	HERO_STOPPED,
+	HERO_DESTROYED,
+	HERO_WINNING
+}

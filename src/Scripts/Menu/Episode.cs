@@ -1,0 +1,4 @@
+public enum Episode {
+	EPISODE_1,
+	EPISODE_2
+}
