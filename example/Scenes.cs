@@ -48,6 +48,8 @@ public static class Scenes {
 		foreach (string[] p in new[] { new[] { "armor", "armor" }, new[] { "magnet", "magnet" }, new[] { "fast", "fastmove" }, new[] { "doubler", "doubler" } }) {
 			At(cam, "menu/powerup_upgrade/" + p[0]).AddComponent<PowerupUpgradeController>().powerupName = p[1];
 		}
+		At(cam, "upgrades_tab/poo_counter").AddComponent<UpgradeCounterController>().type = 1;
+		At(cam, "upgrades_tab/powerup_counter").AddComponent<UpgradeCounterController>().type = 2;
 		At(cam, "menu/poo_upgrade/buy_doubler").AddComponent<PermanentFeatureController>().featureName = "doubler";
 		At(cam, "menu/poo_upgrade/buy_upgrade_all").AddComponent<PermanentFeatureController>().featureName = "upgrade_all";
 		cam.SetActive(true);

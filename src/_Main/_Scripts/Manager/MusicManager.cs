@@ -14,8 +14,6 @@ public class MusicManager : MonoBehaviour {
 	private AudioSource soundSource;
 	private Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
 
-	private bool musicRequested = false; // PlayMusic called and not paused by the game
-
 	public static MusicManager GetInstance() {
 		if (instance == null) {
 			GameObject go = new GameObject("music_manager");
@@ -37,17 +35,6 @@ public class MusicManager : MonoBehaviour {
 		soundSource = gameObject.AddComponent<AudioSource>();
 	}
 
-	// music follows the settings: stops while MUSIC_ENABLED is off, goes on when it is back
-	void Update() {
-		if (!GameParams.MUSIC_ENABLED && musicSource.isPlaying) {
-			musicSource.Pause();
-			Debug.Log("[MusicManager] music disabled -> paused");
-		} else if (GameParams.MUSIC_ENABLED && musicRequested && !musicSource.isPlaying) {
-			musicSource.Play();
-			Debug.Log("[MusicManager] music enabled -> playing");
-		}
-	}
-
 	private AudioClip GetClip(string name) {
 		AudioClip clip;
 		if (!clips.TryGetValue(name, out clip)) {
@@ -59,7 +46,6 @@ public class MusicManager : MonoBehaviour {
 
 	public void PlayMusic(MusicType type) {
 		AudioClip clip = GetClip(type.ToString().ToLower());
-		musicRequested = true;
 		if (musicSource.clip == clip && musicSource.isPlaying) {
 			return;
 		}
@@ -71,7 +57,6 @@ public class MusicManager : MonoBehaviour {
 	}
 
 	public void PauseMusic() {
-		musicRequested = false;
 		musicSource.Pause();
 		Debug.Log("[MusicManager] PauseMusic");
 	}
@@ -80,7 +65,6 @@ public class MusicManager : MonoBehaviour {
 		if (musicSource.clip == null) {
 			return;
 		}
-		musicRequested = true;
 		if (GameParams.MUSIC_ENABLED && !musicSource.isPlaying) {
 			musicSource.Play();
 			Debug.Log("[MusicManager] ResumeMusic -> " + musicSource.clip.name);
