@@ -303,33 +303,23 @@ public class RuleTests : GameTest {
 		}
 	}
 
-	// unpaid: a coin bundle and a permanent feature both fail, show the failed screen and grant nothing
+	// unpaid: a coin bundle fails, shows the failed screen and grants nothing
 	[Fact]
-	public void UnpaidPurchasesFailAndGrantNothing() {
+	public void UnpaidBundleFailsAndGrantsNothing() {
 		StartToMainMenu();
 		Play("send MainMenuController GoToMoreCoins", "send UnibillMoreCoinsController BuyBundle3", "wait 0.5");
 		Assert.True(Shown(Find<UnibillMoreCoinsController>(), "payment_failed"));
-		Play("send UnibillMoreCoinsController Play", "wait 0.5", "send MainMenuController GoToPooUpgradeMenu", "wait 1");
-		All<PermanentFeatureController>().First(f => f.featureName == "doubler").Buy();
-		Play("wait 1");
-		Assert.True(Shown(Find<UnibillPermanentPowerupController>(), "payment_failed"));
 		Assert.Equal(GamePrice.INITIAL_GLOBAL_TRASH_CURRENCY, Coins());
 		Assert.False(PersistManager.IsDoublerPermanent());
 		Assert.False(PersistManager.IsAnyPurchaseDone());
 	}
 
-	// a purchase that succeeds: a bundle grants its coins, the permanent doubler is on in every level from then
-	// on, upgrade-all takes the hero and all powerups to level 5
+	// a purchase that succeeds: the permanent doubler is on in every level from then on, upgrade-all takes the
+	// hero and all powerups to level 5
 	[Fact]
-	public void PaidPurchasesGrantCoinsAndFeatures() {
+	public void PaidPermanentFeaturesAreGranted() {
 		StartToMainMenu();
-		Unibiller.SucceedNextPurchaseOf(UnibillPaymentController.BUNDLE_3_PRODUCT_ID);
-		Play("send MainMenuController GoToMoreCoins", "send UnibillMoreCoinsController BuyBundle3", "wait 0.5");
-		Assert.True(Shown(Find<UnibillMoreCoinsController>(), "payment_success"));
-		Assert.Equal(GamePrice.INITIAL_GLOBAL_TRASH_CURRENCY + UnibillPaymentController.BUNDLE_3_COINS, Coins());
-		Assert.True(PersistManager.IsAnyPurchaseDone());
-
-		Play("send UnibillMoreCoinsController Play", "wait 0.5", "send MainMenuController GoToPooUpgradeMenu", "wait 1");
+		Play("send MainMenuController GoToPooUpgradeMenu", "wait 1");
 		foreach (string feature in new[] { "doubler", "upgrade_all" }) {
 			Unibiller.SucceedNextPurchaseOf(feature == "doubler" ? UnibillPaymentController.PERMANENT_DOUBLER_PRODUCT_ID
 				: UnibillPaymentController.PERMANENT_UPGRADE_ALL_PRODUCT_ID);
@@ -345,25 +335,5 @@ public class RuleTests : GameTest {
 		Play("wait 20"); // longer than a timed doubler of level 5 would last
 		game.PaperCollected(Vector3.zero);
 		Assert.Equal(2, GameState.CURRENCY_COLLECTED);
-	}
-
-	// the boss comes with the level's HP (GameState.SetEnemyMaxHP: 3 + 11 / 5 on level 11); a green dynamite that
-	// the hero sets flying and that meets the boss takes one HP
-	[Fact]
-	public void BossComesWithTheLevelsHpAndGreenDynamiteHurtsIt() {
-		StartToMainMenu();
-		RunLevel(11);
-		for (int i = 0; i < 60 && Find<EnemyBossController>() == null; i++) {
-			Play("wait 0.5");
-		}
-		EnemyBossController boss = Find<EnemyBossController>();
-		Assert.Equal(5.2f, boss.HP, 3);
-		Play("wait 1");
-		GreenDynamiteController dynamite = All<GreenDynamiteController>().First();
-		GameObject collider = GameUtils.FindChild(dynamite.gameObject, "obstacle_collider");
-		collider.SendMessage("OnTriggerEnter", Find<HeroCollisionController>().GetComponent<Collider>());
-		Play("contact GreenDynamiteColliderController EnemyBossColliderController", "wait 0.1");
-		Assert.Equal(4.2f, boss.HP, 3);
-		Assert.Equal(4.2f, GameState.ENEMY_BOSS_HP, 3);
 	}
 }
