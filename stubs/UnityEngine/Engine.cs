@@ -199,10 +199,7 @@ namespace UnityEngine
 				if (c.destroyed || c.gameObject.activeInHierarchy != on) continue;
 				if (on) Wake(c);
 				else if (c.awoken)
-				{
-					Call(c, "OnDisable", null);
 					foreach (Coroutine co in coroutines) if (co.owner == c) co.done = true;
-				}
 			}
 			foreach (Transform t in g.transform.children.ToArray()) if (t.gameObject.activeSelf) Walk(t.gameObject, on);
 		}
@@ -214,22 +211,15 @@ namespace UnityEngine
 			{
 				foreach (Transform t in g.transform.children.ToArray()) DestroyNow(t.gameObject);
 				g.transform._parent?.children.Remove(g.transform);
-				foreach (Component c in g.components.ToArray()) Kill(c);
+				foreach (Component c in g.components) c.destroyed = true;
 				g.destroyed = true;
 			}
 			else if (o is Component c)
 			{
-				Kill(c);
+				c.destroyed = true;
 				c.gameObject.components.Remove(c);
 			}
 			else o.destroyed = true;
-		}
-
-		static void Kill(Component c)
-		{
-			if (c.awoken && c.gameObject.activeInHierarchy) Call(c, "OnDisable", null);
-			if (c.awoken) Call(c, "OnDestroy", null);
-			c.destroyed = true;
 		}
 
 		static void Sweep()
