@@ -33,7 +33,8 @@ public static class Host {
 		PlayerPrefs.Save();
 	}
 
-	// wait S | tap X Y | key escape | send Component Method [arg] | contact A B | prefs  (# starts a comment)
+	// wait S | tap X Y | key escape | send Component[@name] Method [arg] | contact A[@name] B[@name] | prefs
+	// (# starts a comment)
 	public static void Execute(string commandLine) {
 		string[] w = commandLine.Split('#')[0].Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 		try {
@@ -61,8 +62,10 @@ public static class Host {
 			case "contact":
 				Component a = First(w[1]), b = First(w[2]);
 				if (a != null && b != null) {
-					a.gameObject.SendMessage("OnTriggerEnter", b.GetComponent<Collider>());
-					b.gameObject.SendMessage("OnTriggerEnter", a.GetComponent<Collider>());
+					// the first collider of each, on the carrier or a child, as the physics would meet them
+					Collider ca = a.gameObject.GetComponentsInChildren<BoxCollider>()[0], cb = b.gameObject.GetComponentsInChildren<BoxCollider>()[0];
+					ca.gameObject.SendMessage("OnTriggerEnter", cb);
+					cb.gameObject.SendMessage("OnTriggerEnter", ca);
 				}
 				return;
 			case "prefs":
@@ -76,14 +79,16 @@ public static class Host {
 		Console.WriteLine("error: bad command: " + commandLine);
 	}
 
-	// the first active object carrying a component of that class name
-	static Component First(string className) {
+	// the first active object carrying a component of that class name; "Class@name": the first one named so
+	static Component First(string carrier) {
+		string[] c = carrier.Split('@');
 		Type type = new[] { typeof(GameController).Assembly, typeof(GameObject).Assembly }
 			.SelectMany(a => a.GetTypes())
-			.FirstOrDefault(t => t.Name == className && typeof(Component).IsAssignableFrom(t));
-		Component found = type == null ? null : UnityEngine.Object.FindObjectsOfType(type).OfType<Component>().FirstOrDefault();
+			.FirstOrDefault(t => t.Name == c[0] && typeof(Component).IsAssignableFrom(t));
+		Component found = type == null ? null : UnityEngine.Object.FindObjectsOfType(type).OfType<Component>()
+			.FirstOrDefault(f => c.Length == 1 || f.name == c[1]);
 		if (found == null) {
-			Console.WriteLine("error: no active object with " + className);
+			Console.WriteLine("error: no active object with " + carrier);
 		}
 		return found;
 	}

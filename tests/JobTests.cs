@@ -41,8 +41,7 @@ public class JobTests : GameTest {
 	// main menu -> episodes -> the level's button; before-start store (after level 1) -> start
 	static void ToLevel(int level, bool start = true) {
 		ToEpisodes();
-		All<LevelController>().First(l => l.levelNum == level).Play();
-		Play("wait 1");
+		Play("send LevelController@level_" + level + " Play", "wait 1");
 		Assert.Equal("poo_gameplay", Application.loadedLevelName);
 		if (start && level > 1) {
 			Play("send BeforeStartStoreController StartGame");
@@ -69,20 +68,17 @@ public class JobTests : GameTest {
 		return PersistManager.GetGlobalTrashCurrency();
 	}
 
-	// a trigger contact between the first colliders of two objects, delivered to both (the host's `contact`)
-	static void Meet(Component a, Component b) {
-		Collider ca = a.gameObject.GetComponentsInChildren<BoxCollider>()[0], cb = b.gameObject.GetComponentsInChildren<BoxCollider>()[0];
-		ca.gameObject.SendMessage("OnTriggerEnter", cb);
-		cb.gameObject.SendMessage("OnTriggerEnter", ca);
-		Assert.Empty(Engine.Exceptions);
-	}
-
 	static HeroController Hero => Find<HeroController>();
 
 	// a powerup where the hero is, as SpawnController puts one down (the mystery box does the same)
-	static T Powerup<T>(string name) where T : Component {
+	static void Powerup(string name) {
 		Find<SpawnController>().SpawnPowerup(name, new Vector3(GameState.HERO_X_POS, GameState.HERO_Y_POS, 100));
-		return All<T>().Last();
+	}
+
+	// the hero meets that powerup, put down where it is
+	static void Collect(string script, string name) {
+		Powerup(name);
+		Play("contact HeroController " + script + "@" + name + "(Clone)");
 	}
 
 	static void WaitFor(Func<bool> done, float seconds) {
@@ -179,18 +175,17 @@ public class JobTests : GameTest {
 		Launch();
 		Play("send TabController UpgradePowerups", "wait 1");
 		PowerupUpgradeController armor = All<PowerupUpgradeController>().First(p => p.powerupName == "armor");
-		armor.Upgrade();
-		Play("wait 0.5");
+		Play("send PowerupUpgradeController@armor Upgrade", "wait 0.5");
 		Assert.Equal(1, PersistManager.GetPowerupLevel("armor"));
 		Assert.Equal(850, Coins());
 		Assert.Equal("250", Text(armor, "upgrade_value"));
 
 		Play("send MainMenuController Back", "wait 1");
 		ToLevel(2, false);
-		PowerupUpgradeController magnet = All<PowerupUpgradeController>().First(p => p.powerupName == "magnet" && p.displayMode == 1);
-		magnet.Upgrade();
+		Play("send PowerupUpgradeController@magnet Upgrade");
 		Assert.Equal(1, PersistManager.GetPowerupLevel("magnet"));
 		Assert.Equal(600, Coins());
+		Assert.Equal("450", Text(All<PowerupUpgradeController>().First(p => p.powerupName == "magnet"), "upgrade_value"));
 		Play("send BeforeStartStoreController StartGame", "wait 3");
 		Assert.Equal(6, GameState.MAGNET_ACTIVE_TIME); // 4 s + 2 s a level
 		Assert.Equal(7, GameState.ARMOR_ACTIVE_TIME); // 5 s + 2 s a level
@@ -202,8 +197,7 @@ public class JobTests : GameTest {
 		Launch();
 		Play("send TabController UpgradePoo", "wait 1");
 		PermanentFeatureController all = All<PermanentFeatureController>().First(f => f.featureName == "upgrade_all");
-		all.Buy();
-		Play("wait 1");
+		Play("send PermanentFeatureController@buy_upgrade_all Buy", "wait 1");
 		Assert.True(Child(Find<UnibillPermanentPowerupController>(), "payment_failed").activeSelf);
 		Play("send UnibillPermanentPowerupController Play", "wait 0.5");
 		Assert.Equal(MainMenuController.MenuScreen.POO_UPGRADE, MainMenuController.SCREEN);
@@ -246,7 +240,7 @@ public class JobTests : GameTest {
 		Assert.Equal(new[] { "ShowLeaderBoard" }, GPSController.Calls);
 
 		Play("send PlayButtonController PressedClick", "wait 3");
-		Meet(Hero, Find<PaperController>());
+		Play("contact HeroController PaperController");
 		WaitFor(() => Find<LevelCompletedController>() != null, 40);
 		Play("wait 3", "send LevelCompletedController ShareResult");
 		Assert.Equal("PostScoreToLeaderBoard 1", GPSController.Calls.Last());
@@ -276,7 +270,7 @@ public class JobTests : GameTest {
 		Play("send EpisodeController Left", "wait 1");
 		Assert.Equal(Episode.EPISODE_1, EpisodeController.CURRENT_EPISODE);
 		Assert.True(Child(episodes, "arrow_right").activeSelf && !Child(episodes, "arrow_left").activeSelf);
-		All<LevelController>().First(l => l.levelNum == 2).Select();
+		Play("send LevelController@level_2 Select");
 		Assert.True(shown(2, "selected") && shown(16, "unlocked"));
 
 		Play("send EpisodeController MoreCoins", "wait 0.5");
@@ -290,8 +284,7 @@ public class JobTests : GameTest {
 		ToEpisodes();
 		Assert.Null(Find<EpisodeUnlockedController>()); // shown once
 		Play("send EpisodeController Left", "wait 1");
-		All<LevelController>().First(l => l.levelNum == 2).Play();
-		Play("wait 1");
+		Play("send LevelController@level_2 Play", "wait 1");
 		Assert.Equal("poo_gameplay", Application.loadedLevelName);
 		Assert.Equal(2, GameState.CURRENT_LEVEL_NUM);
 		Assert.Equal(1, GameState.CURRENT_EPISODE);
@@ -307,8 +300,8 @@ public class JobTests : GameTest {
 		HashSet<float> zooms = new HashSet<float>();
 		int most = 0;
 		for (int t = 0; t < 60 && Find<LevelCompletedController>() == null; t++) {
-			foreach (PaperController paper in All<PaperController>().ToList()) {
-				Meet(Hero, paper);
+			for (int papers = All<PaperController>().Count(); papers > 0; papers--) {
+				Play("contact HeroController PaperController");
 			}
 			most = Math.Max(most, All<SegmentController>().Count());
 			Assert.Equal(2 * WaterComposer.BUFFER_LAYER_SIZE, All<WaterLayerSegmentController>().Count());
@@ -340,11 +333,11 @@ public class JobTests : GameTest {
 		Assert.Equal(7, GameState.HERO_LANE_POS);
 		Assert.Equal(GameParams.LANE_ANCHOR_POINTS[6], x());
 
-		Meet(Hero, Powerup<TurnSpeedController>("turn_faster"));
+		Collect("TurnSpeedController", "turn_faster");
 		Play("tap 620 400");
 		Assert.Equal(GameParams.LANE_ANCHOR_POINTS[7], x()); // at once
 
-		Meet(Hero, Powerup<TurnSpeedController>("turn_slower"));
+		Collect("TurnSpeedController", "turn_slower");
 		Assert.False(GameState.TURN_FAST_ACTIVE);
 		Play("tap 100 400", "wait 0.2");
 		Assert.True(x() > GameParams.LANE_ANCHOR_POINTS[6] + 20); // a third of the speed
@@ -357,18 +350,17 @@ public class JobTests : GameTest {
 		StartToMainMenu();
 		Play("send PlayButtonController PressedClick", "wait 3");
 		for (int i = 0; i < 3; i++) {
-			Meet(Hero, Find<PaperController>()); // a combo: 1 + 2 + 3
+			Play("contact HeroController PaperController"); // a combo: 1 + 2 + 3
 		}
 		Assert.Equal(6, GameState.CURRENCY_COLLECTED);
 		Assert.Equal("6", Text(Find<PaperMeterController>(), "trash_currency_value"));
 
-		Meet(Hero, Powerup<CoinDoublerController>("paper_doubler"));
-		Play("wait 1");
-		Meet(Hero, Find<PaperController>());
+		Collect("CoinDoublerController", "paper_doubler");
+		Play("wait 1", "contact HeroController PaperController");
 		Assert.Equal(8, GameState.CURRENCY_COLLECTED);
 
-		Meet(Hero, Powerup<MagnetController>("magnet"));
-		Meet(Hero, Powerup<ArmorController>("armor"));
+		Collect("MagnetController", "magnet");
+		Collect("ArmorController", "armor");
 		Assert.True(GameState.MAGNET_ACTIVE && GameState.ARMOR_ACTIVE && GameState.PAPER_DOUBLER_ACTIVE);
 		Play("wait " + (GameState.MAGNET_ACTIVE_TIME + 0.5f));
 		Assert.False(GameState.MAGNET_ACTIVE);
@@ -379,7 +371,7 @@ public class JobTests : GameTest {
 		string[] gifts = { "magnet", "armor", "turn_faster", "turn_slower" };
 		Func<int> powerups = () => All<AbstractItemController>().Count(p => gifts.Any(g => p.name.StartsWith(g)));
 		int before = powerups();
-		Powerup<MisteryBoxController>("mistery_box");
+		Powerup("mistery_box");
 		Play("wait 0.3");
 		Assert.Equal(before + 1, powerups());
 	}
@@ -389,17 +381,20 @@ public class JobTests : GameTest {
 		Returning(2);
 		Launch();
 		ToLevel(2);
-		string[] killers = { "obstacle_predator", "obstacle_explosion", "obstacle_acid", "obstacle_steam" };
-		Func<Component> killer = () => All<BoxCollider>().First(c => killers.Contains(c.tag));
-		Meet(Hero, Find<PaperController>());
+		// the obstacles that kill: predators, explosives, acid, steam
+		Type[] killers = { typeof(CrocoController), typeof(SharkController), typeof(MovingCrocoController), typeof(MineController),
+			typeof(MovingMineController), typeof(BombController), typeof(DynamiteController), typeof(StaticDynamiteController),
+			typeof(AcidController), typeof(SteamController) };
+		Func<string> killer = () => "contact HeroController " + killers.First(k => UnityEngine.Object.FindObjectsOfType(k).Any()).Name;
+		Play("contact HeroController PaperController");
 		int collected = GameState.CURRENCY_COLLECTED;
-		Meet(Hero, Powerup<ArmorController>("armor"));
-		foreach (Component kind in killers.Select(k => All<BoxCollider>().FirstOrDefault(c => c.tag == k)).Where(c => c != null).ToList()) {
-			Meet(Hero, kind);
+		Collect("ArmorController", "armor");
+		foreach (Type kind in killers.Where(k => UnityEngine.Object.FindObjectsOfType(k).Any()).ToList()) {
+			Play("contact HeroController " + kind.Name);
 		}
 		Assert.Equal(HeroState.HERO_PLAYING, GameState.HERO_STATE); // the armor takes them all
 		Play("wait " + GameState.ARMOR_ACTIVE_TIME);
-		Meet(Hero, killer());
+		Play(killer());
 		Assert.Equal(HeroState.HERO_DESTROYED, GameState.HERO_STATE);
 		Play("wait 2");
 		Assert.Equal("50", Text(Find<ReviveController>(), "item_price_value"));
@@ -407,11 +402,11 @@ public class JobTests : GameTest {
 		WaitFor(() => GameState.HERO_STATE == HeroState.HERO_PLAYING, 3);
 		Assert.Equal(350, Coins());
 		Assert.True(GameState.HERO_REVIVE_IMMORTAL);
-		Meet(Hero, killer());
+		Play(killer());
 		Assert.Equal(HeroState.HERO_PLAYING, GameState.HERO_STATE);
 
 		Play("wait " + GameState.HERO_REVIVE_IMMORTAL_TIME);
-		Meet(Hero, killer());
+		Play(killer());
 		Assert.Equal(HeroState.HERO_DESTROYED, GameState.HERO_STATE);
 		Play("wait 2");
 		Assert.Equal("100", Text(Find<ReviveController>(), "item_price_value"));
@@ -431,15 +426,14 @@ public class JobTests : GameTest {
 		Play("wait 3");
 		EnemyChaseController enemy = Find<EnemyChaseController>();
 		Assert.InRange(enemy.transform.localPosition.y, -450, -350);
-		Component small = All<BoxCollider>().First(c => c.tag == "obstacle_small");
 		for (int i = 0; i < 3; i++) {
-			Meet(Hero, small);
+			Play("contact HeroController SmallObstacleController");
 		}
 		Play("wait 1");
 		Assert.InRange(enemy.transform.localPosition.y, -330, -230); // 3 x 40 closer
 		Assert.Equal(HeroState.HERO_PLAYING, GameState.HERO_STATE);
 
-		Meet(Hero, enemy);
+		Play("contact HeroController EnemyChaseController");
 		Assert.Equal(HeroState.HERO_DESTROYED, GameState.HERO_STATE);
 		Play("wait 2");
 		Assert.NotNull(Find<LevelFailedController>()); // no revive after the bite
@@ -460,8 +454,7 @@ public class JobTests : GameTest {
 		Assert.Equal(1.2f, Music().pitch);
 		for (int hits = 1; hits <= 3; hits++) {
 			WaitFor(() => All<GreenDynamiteController>().Any(), 10);
-			Meet(Hero, All<GreenDynamiteController>().First());
-			Meet(Find<GreenDynamiteFlyingController>(), boss);
+			Play("contact HeroController GreenDynamiteController", "contact GreenDynamiteFlyingController EnemyBossController");
 			Assert.Equal(3 - hits, GameState.ENEMY_BOSS_HP);
 			if (hits < 3) {
 				Assert.Contains("width:" + ((3 - hits) / 3f).ToString("F2", System.Globalization.CultureInfo.InvariantCulture),
@@ -511,8 +504,7 @@ public class JobTests : GameTest {
 		Assert.Equal(GameState.GameScreen.BEFORE_START_STORE_MENU, GameState.SCREEN);
 		Assert.Equal("2", Text(store, "level_num"));
 		Assert.Null(Hero);
-		All<PowerupUpgradeController>().First(p => p.powerupName == "armor").Upgrade(); // 150 > 100 coins
-		Play("wait 0.5");
+		Play("send PowerupUpgradeController@armor Upgrade", "wait 0.5"); // 150 > 100 coins
 		Assert.Equal(0, PersistManager.GetPowerupLevel("armor"));
 		Assert.NotNull(Find<UnibillMoreCoinsController>());
 		Assert.False(store.gameObject.activeSelf);
@@ -521,8 +513,7 @@ public class JobTests : GameTest {
 
 		Play("send BeforeStartStoreController Back", "wait 1");
 		Assert.Equal("episodes", Application.loadedLevelName);
-		All<LevelController>().First(l => l.levelNum == 2).Play();
-		Play("wait 1", "send BeforeStartStoreController StartGame", "wait 3");
+		Play("send LevelController@level_2 Play", "wait 1", "send BeforeStartStoreController StartGame", "wait 3");
 		Assert.Null(Find<BeforeStartStoreController>());
 		Assert.NotNull(Hero);
 		Assert.Equal(GameState.State.GAME_PLAY, GameState.CURRENT_STATE);
@@ -538,8 +529,7 @@ public class JobTests : GameTest {
 		Unibiller.SucceedNextPurchaseOf(UnibillPaymentController.PERMANENT_DOUBLER_PRODUCT_ID);
 		Play("send TabController UpgradePoo", "wait 1");
 		string log = Log(() => {
-			All<PermanentFeatureController>().First(f => f.featureName == "doubler").Buy();
-			Play("wait 1", "send UnibillPermanentPowerupController Play");
+			Play("send PermanentFeatureController@buy_doubler Buy", "wait 1", "send UnibillPermanentPowerupController Play");
 		});
 		Assert.Contains("PlaySound -> level_completed", log);
 		Assert.Contains("RemoveAds", AdManager.Calls);

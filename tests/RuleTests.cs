@@ -117,7 +117,7 @@ public class RuleTests : GameTest {
 		for (int level = 0; level <= 2; level++) {
 			int price = first + level * step, coins = Coins();
 			Assert.Equal("" + price, Text(button, "upgrade_value"));
-			button.gameObject.SendMessage("Upgrade");
+			Play("send " + button.GetType().Name + (hero ? "" : "@" + button.name) + " Upgrade");
 			Assert.Equal(level < 2 ? coins - price : coins, Coins());
 			Assert.Equal(Math.Min(level + 1, 2), bought());
 		}
@@ -195,8 +195,7 @@ public class RuleTests : GameTest {
 			ReviveController revive = Find<ReviveController>();
 			int coins = Coins();
 			Assert.Equal("" + prices[i], Text(revive, "item_price_value"));
-			revive.Revive();
-			Play("wait 4");
+			Play("send ReviveController Revive", "wait 4");
 			Assert.Equal(i < 2 ? coins - prices[i] : coins, Coins());
 			Assert.Equal(Math.Min(i + 1, 2), GameState.REVIVES_IN_ROW);
 		}
@@ -323,8 +322,7 @@ public class RuleTests : GameTest {
 		foreach (string feature in new[] { "doubler", "upgrade_all" }) {
 			Unibiller.SucceedNextPurchaseOf(feature == "doubler" ? UnibillPaymentController.PERMANENT_DOUBLER_PRODUCT_ID
 				: UnibillPaymentController.PERMANENT_UPGRADE_ALL_PRODUCT_ID);
-			All<PermanentFeatureController>().First(f => f.featureName == feature).Buy();
-			Play("wait 1", "send UnibillPermanentPowerupController Play", "wait 1");
+			Play("send PermanentFeatureController@buy_" + feature + " Buy", "wait 1", "send UnibillPermanentPowerupController Play", "wait 1");
 		}
 		Assert.True(PersistManager.IsDoublerPermanent());
 		Assert.Equal(5, PersistManager.GetHeroUpgradeLevel());
