@@ -385,11 +385,12 @@ public class JobTests : GameTest {
 		Type[] killers = { typeof(CrocoController), typeof(SharkController), typeof(MovingCrocoController), typeof(MineController),
 			typeof(MovingMineController), typeof(BombController), typeof(DynamiteController), typeof(StaticDynamiteController),
 			typeof(AcidController), typeof(SteamController) };
-		Func<string> killer = () => "contact HeroController " + killers.First(k => UnityEngine.Object.FindObjectsOfType(k).Any()).Name;
+		Func<Type, bool> onTrack = k => UnityEngine.Object.FindObjectsOfType(k).Any();
+		Func<string> killer = () => "contact HeroController " + killers.First(onTrack).Name;
 		Play("contact HeroController PaperController");
 		int collected = GameState.CURRENCY_COLLECTED;
 		Collect("ArmorController", "armor");
-		foreach (Type kind in killers.Where(k => UnityEngine.Object.FindObjectsOfType(k).Any()).ToList()) {
+		foreach (Type kind in killers.Where(onTrack).ToList()) {
 			Play("contact HeroController " + kind.Name);
 		}
 		Assert.Equal(HeroState.HERO_PLAYING, GameState.HERO_STATE); // the armor takes them all
