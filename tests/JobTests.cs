@@ -223,6 +223,10 @@ public class JobTests : GameTest {
 		Assert.Equal("de", PersistManager.GetSavedLanguage());
 		Assert.Equal("Stufe 1", Text(Find<HeroUpgradeController>(), "level_value"));
 
+		Play("send MainMenuController ShowLangPopup", "wait 1", "send LangPopupController Back", "wait 1");
+		Assert.Equal("de", PersistManager.GetSavedLanguage());
+		Assert.NotNull(Find<PlayButtonController>()); // the main menu is shown again
+
 		Play("send MainMenuController ShowLangPopup", "wait 1", "send LangPopupController SetLang it", "wait 1");
 		Assert.Equal("main_menu", Application.loadedLevelName);
 		Assert.Equal("it", PersistManager.GetSavedLanguage());
@@ -354,6 +358,7 @@ public class JobTests : GameTest {
 		}
 		Assert.Equal(6, GameState.CURRENCY_COLLECTED);
 		Assert.Equal("6", Text(Find<PaperMeterController>(), "trash_currency_value"));
+		Assert.Contains(All<NotifyAnimController>(), n => Child(n, "combo_3").activeSelf);
 
 		Collect("CoinDoublerController", "paper_doubler");
 		Play("wait 1", "contact HeroController PaperController");
@@ -387,6 +392,16 @@ public class JobTests : GameTest {
 			typeof(AcidController), typeof(SteamController) };
 		Func<Type, bool> onTrack = k => UnityEngine.Object.FindObjectsOfType(k).Any();
 		Func<string> killer = () => "contact HeroController " + killers.First(onTrack).Name;
+		// a bomb that went off at the hero comes back from the pool with the collider it had
+		SpawnController spawn = Find<SpawnController>();
+		Func<Transform> bomb = () => spawn.SpawnObstacleWater(Find<SegmentController>().transform, "obstacle_bomb_water");
+		Transform exploded = bomb();
+		Vector3 size = Child(exploded, "my_collider").GetComponent<BoxCollider>().size;
+		exploded.position = new Vector3(GameState.HERO_X_POS, GameState.HERO_Y_POS, 100);
+		Play("wait 2.5");
+		Assert.False(exploded.gameObject.activeSelf);
+		while (bomb() != exploded) { } // the pool hands out its other spare bombs first
+		Assert.Equal(size, Child(exploded, "my_collider").GetComponent<BoxCollider>().size);
 		Play("contact HeroController PaperController");
 		int collected = GameState.CURRENCY_COLLECTED;
 		Collect("ArmorController", "armor");
@@ -466,6 +481,14 @@ public class JobTests : GameTest {
 		Assert.Null(Find<EnemyBossController>());
 		Assert.NotNull(Find<EnemyBossExplosionController>());
 		Assert.Equal(HeroState.HERO_PLAYING, GameState.HERO_STATE);
+
+		// the next boss, the same one back from the pool, is seen and can be hit
+		Find<SpawnController>().SpawnBossEnemy();
+		Play("wait 1");
+		Assert.True(Child(boss, "pivot").activeSelf);
+		Find<SpawnController>().SpawnGreenDynamiteFlying(boss.transform.position);
+		Play("contact GreenDynamiteFlyingController EnemyBossController");
+		Assert.Equal(2f, GameState.ENEMY_BOSS_HP);
 	}
 
 	[Fact]

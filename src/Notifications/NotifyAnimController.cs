@@ -23,7 +23,9 @@ public class NotifyAnimController : AbstractNotifyController
 	{
 		// apagamos todas antes
 		for (int i = 0; i < anims.Length; i++) {
-			anims[i].gameObject.SetActive(false);
+			if (anims[i] != transform) {
+				anims[i].gameObject.SetActive(false);
+			}
 		}
 
 		for (int j = 0; j < anims.Length; j++) {

@@ -22,6 +22,7 @@ public class BombController : PoolableItemController {
 	
 	public void OnSpawned() {
 		exploaded = false;
+		myCollider.size = colliderSize;
 		pivot.SetActive(true);
 	}
 	

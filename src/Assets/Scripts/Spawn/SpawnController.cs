@@ -280,7 +280,6 @@ public class SpawnController : MonoBehaviour {
 		Transform t = Spawn(SpawnParams.INGAME_ITEMS_POOL_NAME, "notify_anim", hudAnchor, new Vector3(0, 0, SpawnParams.Z_HUD));
 		NotifyAnimController notify = t.GetComponent<NotifyAnimController>();
 		notify.ShowAnim(animName);
-		t.gameObject.SetActive(true);
 		notify.SetAnim(animName, effect == NotifyEffect.SIDE ? NotifyEffect.GO_IN : effect, inDelay, stayDelay);
 	}
 

@@ -145,6 +145,8 @@ public class EnemyBossController : PoolableItemController {
 		showHitStars = false;
 		hitStarsDelta = 0f;
 		hitStars.SetActive(false);
+		pivot.SetActive(true);
+		bossCollider.SetActive(true);
 		
 		if(enemyBar != null)
 		{

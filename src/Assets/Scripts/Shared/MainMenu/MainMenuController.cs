@@ -542,6 +542,7 @@ public class MainMenuController : MonoBehaviour
 		}
 		else
 		{
+			this.MainMenuVisible(true);
 			MainMenuController.BUTTONS_BLOCKED = false;
 		}
 		this.langPopupController.languageChanged -= new LangPopupController.LanguageChanged(this.LangChanged);
