@@ -110,11 +110,11 @@ public class LevelFailedController : MonoBehaviour {
 			textValue.Commit();
 		} else {
 			
-			float tempValue = (float)startValue;
+			float tempValue = startValue;
 			float time = countTime;
-			float iterations = (float)iterationsNum;
+			float iterations = iterationsNum;
 			float chunkedTime = time / iterations;
-			float chunkedValue = Mathf.Ceil((float)maxValue / iterations);
+			float chunkedValue = Mathf.Ceil(maxValue / iterations);
 			
 			for(int i=0; i<iterations; i++) {
 				tempValue += chunkedValue;
@@ -164,7 +164,7 @@ public class LevelFailedController : MonoBehaviour {
 		
 		MusicManager.GetInstance().PlaySound("coins_scattering");
 		
-		Vector2 destPoint = (Vector2)currencyMeter.transform.position;
+		Vector2 destPoint = currencyMeter.transform.position;
 		for(int i=0; i<5; i++) {
 			
 			GameObject paperIcon = Instantiate(paperIconPrefab) as GameObject;

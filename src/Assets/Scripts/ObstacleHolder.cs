@@ -17,8 +17,8 @@ public class ObstacleHolder : MonoBehaviour {
 	
 	// Use this for initialization
 	void Awake () {
-		spawnController = GameObject.Find(GameParams.GAME_CONTROLLER_NAME).GetComponent<SpawnController>() as SpawnController;
-		tk2dBaseSprite sprite = GetComponent<tk2dBaseSprite>() as tk2dBaseSprite;
+		spawnController = GameObject.Find(GameParams.GAME_CONTROLLER_NAME).GetComponent<SpawnController>();
+		tk2dBaseSprite sprite = GetComponent<tk2dBaseSprite>();
 		sprite.color = new Color(1f, 1f, 1f, 0);
 		if (tileCenter) {
 			float xPos = transform.localPosition.x;

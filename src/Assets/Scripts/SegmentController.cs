@@ -45,7 +45,7 @@ public class SegmentController : PoolableItemController {
 	void Awake(){
 		base.Awake();
 		PoolName = SpawnParams.SEGMENTS_POOL_NAME;
-		trackComposer = GameObject.Find(GameParams.GAME_CONTROLLER_NAME).GetComponent<SegmentComposer>() as SegmentComposer;
+		trackComposer = GameObject.Find(GameParams.GAME_CONTROLLER_NAME).GetComponent<SegmentComposer>();
 	}
 
 	public void OnSpawned() {

@@ -20,9 +20,9 @@ public class WaterComposer : MonoBehaviour {
 	void Awake () {
 		activeLayers1 = new FifoBuffer<Transform>(BUFFER_LAYER_SIZE);
 		activeLayers2 = new FifoBuffer<Transform>(BUFFER_LAYER_SIZE);
-		cam = GameObject.Find("main_camera").GetComponent<tk2dCamera>() as tk2dCamera;
+		cam = GameObject.Find("main_camera").GetComponent<tk2dCamera>();
 		cameraTransform = cam.transform;
-		spawnController = GameObject.Find(GameParams.GAME_CONTROLLER_NAME).GetComponent<SpawnController>() as SpawnController;
+		spawnController = GameObject.Find(GameParams.GAME_CONTROLLER_NAME).GetComponent<SpawnController>();
 	}
 	
 	// Use this for initialization

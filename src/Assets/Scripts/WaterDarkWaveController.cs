@@ -4,7 +4,7 @@ public class WaterDarkWaveController : LightPoolableController {
 
 	void Awake(){
 		PoolName = SpawnParams.SEGMENTS_POOL_NAME;
-		spawnController = GameObject.Find(GameParams.GAME_CONTROLLER_NAME).GetComponent<SpawnController>() as SpawnController;
+		spawnController = GameObject.Find(GameParams.GAME_CONTROLLER_NAME).GetComponent<SpawnController>();
 		doUpdate = true;
 	}
 	

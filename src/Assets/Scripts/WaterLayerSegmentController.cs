@@ -9,7 +9,7 @@ public class WaterLayerSegmentController : PoolableItemController {
 	void Awake(){
 		base.Awake();
 		PoolName = SpawnParams.SEGMENTS_POOL_NAME;
-		waterComposer = GameObject.Find(GameParams.GAME_CONTROLLER_NAME).GetComponent<WaterComposer>() as WaterComposer;
+		waterComposer = GameObject.Find(GameParams.GAME_CONTROLLER_NAME).GetComponent<WaterComposer>();
 	}
 	
 	void Start () {

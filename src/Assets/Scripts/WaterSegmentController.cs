@@ -8,7 +8,7 @@ public class WaterSegmentController : PoolableItemController {
 	void Awake(){
 		base.Awake();
 		PoolName = SpawnParams.SEGMENTS_POOL_NAME;
-		waterComposer = GameObject.Find(GameParams.GAME_CONTROLLER_NAME).GetComponent<WaterComposer>() as WaterComposer;
+		waterComposer = GameObject.Find(GameParams.GAME_CONTROLLER_NAME).GetComponent<WaterComposer>();
 	}
 	
 	void Start () {

@@ -126,11 +126,11 @@ public class LevelCompletedController : MonoBehaviour {
 			textValue.text = "" + (startValue + maxValue);
 			textValue.Commit();
 		}else{
-			float tempValue = (float)startValue;
+			float tempValue = startValue;
 			float time = countTime;	
-			float iterations = (float)iterationsNum;
-			float chunkedTime = (float)time / iterations;
-			float chunkedValue = Mathf.Ceil( (float)maxValue / iterations);
+			float iterations = iterationsNum;
+			float chunkedTime = time / iterations;
+			float chunkedValue = Mathf.Ceil( maxValue / iterations);
 
 			for(int i = 0; i < iterations; i++){
 				tempValue = tempValue + chunkedValue;

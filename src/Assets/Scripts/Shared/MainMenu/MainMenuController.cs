@@ -218,7 +218,7 @@ public class MainMenuController : MonoBehaviour
 	{
 		bool result = false;
 		float powerupPrice = GamePrice.GetPowerupPrice(powerupName, true);
-		if (powerupPrice <= (float)PersistManager.GetGlobalTrashCurrency())
+		if (powerupPrice <= PersistManager.GetGlobalTrashCurrency())
 		{
 			PersistManager.IncreasePowerupLevel(powerupName);
 			result = true;
@@ -236,7 +236,7 @@ public class MainMenuController : MonoBehaviour
 	{
 		bool result = false;
 		float heroLevelPrice = GamePrice.GetHeroLevelPrice(GameParams.HERO_UPGRADE_LEVEL);
-		if (heroLevelPrice <= (float)PersistManager.GetGlobalTrashCurrency())
+		if (heroLevelPrice <= PersistManager.GetGlobalTrashCurrency())
 		{
 			PersistManager.IncreaseHeroUpgradeLevel();
 			result = true;
