@@ -5,7 +5,7 @@ public class LevelStep {
 
 	public LevelStep () {}
 
-	public SegmentType ST {
+	public SegmentType Type {
 		get {
 			return _type;
 		}
@@ -26,7 +26,7 @@ public class LevelStep {
 	public static LevelStep Segments7(int num)
 	{
 		return new LevelStep {
-			ST = SegmentType.SEG_7,
+			Type = SegmentType.SEG_7,
 			Num = num
 		};
 	}
@@ -34,7 +34,7 @@ public class LevelStep {
 	public static LevelStep Segments9(int num)
 	{
 		return new LevelStep {
-			ST = SegmentType.SEG_9,
+			Type = SegmentType.SEG_9,
 			Num = num
 		};
 	}
@@ -42,7 +42,7 @@ public class LevelStep {
 	public static LevelStep SegmentsChase(int num)
 	{
 		return new LevelStep {
-			ST = SegmentType.SEG_9_CHASE,
+			Type = SegmentType.SEG_9_CHASE,
 			Num = num
 		};
 	}
@@ -50,7 +50,7 @@ public class LevelStep {
 	public static LevelStep SegmentsBoss(int num)
 	{
 		return new LevelStep {
-			ST = SegmentType.SEG_9_BOSS,
+			Type = SegmentType.SEG_9_BOSS,
 			Num = num
 		};
 	}

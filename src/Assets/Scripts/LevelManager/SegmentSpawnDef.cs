@@ -9,11 +9,11 @@ public class SegmentSpawnDef
         get { return _id; }
         set { _id = value; }
     }
-    private SegmentType _t;
-    public SegmentType T
+    private SegmentType _type;
+    public SegmentType Type
     {
-        get { return _t; }
-        set { _t = value; }
+        get { return _type; }
+        set { _type = value; }
     }
     private int _rawType;
     public int RawType
@@ -46,17 +46,17 @@ public class SegmentSpawnDef
         set { _afterBoss = value; }
     }
 
-    public SegmentSpawnDef(int id, SegmentType t)
+    public SegmentSpawnDef(int id, SegmentType type)
     {
         _id = id;
-        _t = t;
-        if (_t == SegmentType.SEG_7 || _t == SegmentType.SEG_7_START || _t == SegmentType.SEG_9_7_GLUE
-            || _t == SegmentType.SEG_7_END)
+        _type = type;
+        if (_type == SegmentType.SEG_7 || _type == SegmentType.SEG_7_START || _type == SegmentType.SEG_9_7_GLUE
+            || _type == SegmentType.SEG_7_END)
         {
             _rawType = SEGMENT_7;
         }
-        else if (_t == SegmentType.SEG_9 || _t == SegmentType.SEG_9_START || _t == SegmentType.SEG_7_9_GLUE
-                 || _t == SegmentType.SEG_9_CHASE || _t == SegmentType.SEG_9_BOSS || _t == SegmentType.SEG_9_END)
+        else if (_type == SegmentType.SEG_9 || _type == SegmentType.SEG_9_START || _type == SegmentType.SEG_7_9_GLUE
+                 || _type == SegmentType.SEG_9_CHASE || _type == SegmentType.SEG_9_BOSS || _type == SegmentType.SEG_9_END)
         {
             _rawType = SEGMENT_9;
         }

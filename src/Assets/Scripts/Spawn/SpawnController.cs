@@ -67,7 +67,7 @@ public class SpawnController : MonoBehaviour {
 		groundNum = 0;
 		bool wide = false;
 		foreach (LevelStep step in GameState.CURRENT_LEVEL.Steps) {
-			bool stepWide = step.ST != SegmentType.SEG_7;
+			bool stepWide = step.Type != SegmentType.SEG_7;
 			if (segmentDefs.Count == 0) {
 				AddDef(stepWide ? SegmentType.SEG_9_START : SegmentType.SEG_7_START);
 			}
@@ -76,9 +76,9 @@ public class SpawnController : MonoBehaviour {
 			}
 			wide = stepWide;
 			for (int i = 0; i < step.Num; i++) {
-				SegmentSpawnDef def = AddDef(step.ST);
-				bool chase = step.ST == SegmentType.SEG_9_CHASE;
-				bool boss = step.ST == SegmentType.SEG_9_BOSS;
+				SegmentSpawnDef def = AddDef(step.Type);
+				bool chase = step.Type == SegmentType.SEG_9_CHASE;
+				bool boss = step.Type == SegmentType.SEG_9_BOSS;
 				def.BeforeChase = chase && i == 0;
 				def.AfterChase = chase && i == step.Num - 1;
 				def.BeforeBoss = boss && i == 0;
@@ -104,14 +104,14 @@ public class SpawnController : MonoBehaviour {
 		if (currentDef.BeforeChase || currentDef.BeforeBoss) {
 			groundNum = 0;
 		}
-		string name = "segment" + currentDef.T.ToString().Substring(3).ToLower();
+		string name = "segment" + currentDef.Type.ToString().Substring(3).ToLower();
 		Transform t = SpawnSegment(name, pos, currentDef.RawType, segmentIndex == segmentDefs.Count);
 		SegmentController sc = t.GetComponent<SegmentController>();
 		sc.BeforeChase = currentDef.BeforeChase;
 		sc.AfterChase = currentDef.AfterChase;
 		sc.BeforeBoss = currentDef.BeforeBoss;
 		sc.AfterBoss = currentDef.AfterBoss;
-		Debug.Log("[SpawnNextSegment] id -> " + currentDef.Id + " | type -> " + currentDef.T + " | last -> " + sc.Last);
+		Debug.Log("[SpawnNextSegment] id -> " + currentDef.Id + " | type -> " + currentDef.Type + " | last -> " + sc.Last);
 		return t;
 	}
 
@@ -199,8 +199,8 @@ public class SpawnController : MonoBehaviour {
 	// in chase and boss segments the ground holds small obstacles, and every TRESHOLD-th one is
 	// dynamite (chase) or green dynamite (boss); -1: none
 	public Transform SpawnObstacleGround(Transform parent, string name) {
-		bool chase = currentDef != null && currentDef.T == SegmentType.SEG_9_CHASE;
-		bool boss = currentDef != null && currentDef.T == SegmentType.SEG_9_BOSS;
+		bool chase = currentDef != null && currentDef.Type == SegmentType.SEG_9_CHASE;
+		bool boss = currentDef != null && currentDef.Type == SegmentType.SEG_9_BOSS;
 		if (name == null) {
 			name = chase || boss ? "obstacle_small_ground" : Pick(GROUND_OBSTACLES);
 		}
