@@ -105,7 +105,7 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		internal const float Rad2Deg = 57.29578f;
+		public const float Rad2Deg = 57.29578f;
 
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Ceil(float f) { return (float)Math.Ceiling(f); }

@@ -384,9 +384,9 @@ public class EnemyBossController : PoolableItemController {
 					float angle = objDiff*180/(rightX-leftX);
 
 					if(upDown)
-						transform.Translate(Vector3.up * amplitude* Mathf.Cos(angle/57.2957795f) * Time.deltaTime, Space.Self);
+						transform.Translate(Vector3.up * amplitude* Mathf.Cos(angle/Mathf.Rad2Deg) * Time.deltaTime, Space.Self);
 					else
-						transform.Translate(Vector3.down * amplitude* Mathf.Cos(angle/57.2957795f) * Time.deltaTime, Space.Self);
+						transform.Translate(Vector3.down * amplitude* Mathf.Cos(angle/Mathf.Rad2Deg) * Time.deltaTime, Space.Self);
 				}
 				else if(circleSide == CircleSide.LEFT)
 				{
@@ -394,9 +394,9 @@ public class EnemyBossController : PoolableItemController {
 					float angle = objDiff*180/(rightX-leftX);
 					
 					if(upDown)
-						transform.Translate(Vector3.up * amplitude* Mathf.Cos(angle/57.2957795f) * Time.deltaTime, Space.Self);
+						transform.Translate(Vector3.up * amplitude* Mathf.Cos(angle/Mathf.Rad2Deg) * Time.deltaTime, Space.Self);
 					else
-						transform.Translate(Vector3.down * amplitude* Mathf.Cos(angle/57.2957795f) * Time.deltaTime, Space.Self);
+						transform.Translate(Vector3.down * amplitude* Mathf.Cos(angle/Mathf.Rad2Deg) * Time.deltaTime, Space.Self);
 				}
 			}
 
