@@ -629,11 +629,11 @@ public class GameController : MonoBehaviour, ITouchListener {
 	
 	void Update () {
 		if(updateZoom) {
-			float nconst = mainCamera.ZoomFactor;
+			float zoomFactor = mainCamera.ZoomFactor;
 			if(inc) {
-				nconst += incFactor;
-				if(nconst < zoom) {
-					mainCamera.ZoomFactor = nconst;
+				zoomFactor += incFactor;
+				if(zoomFactor < zoom) {
+					mainCamera.ZoomFactor = zoomFactor;
 				}
 				else {
 					mainCamera.ZoomFactor = zoom;
@@ -642,9 +642,9 @@ public class GameController : MonoBehaviour, ITouchListener {
 				}
 			}
 			else {
-				nconst -= incFactor;
-				if(nconst > zoom) {
-					mainCamera.ZoomFactor = nconst;
+				zoomFactor -= incFactor;
+				if(zoomFactor > zoom) {
+					mainCamera.ZoomFactor = zoomFactor;
 				}
 				else {
 					mainCamera.ZoomFactor = zoom;

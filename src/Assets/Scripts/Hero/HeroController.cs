@@ -892,16 +892,16 @@ public class HeroController : MonoBehaviour
             GameState.HERO_SPEED_Y = 0;
             _speedX = 0;
 
-            string tag = t.name;
-            if (tag.Contains("obstacle_shark_moving"))
+            string obstacleName = t.name;
+            if (obstacleName.Contains("obstacle_shark_moving"))
             {
                 t.GetComponent<SharkController>().Bite();
             }
-            else if (tag.Contains("obstacle_croco_moving"))
+            else if (obstacleName.Contains("obstacle_croco_moving"))
             {
                 t.GetComponent<MovingCrocoController>().Bite();
             }
-            else if (tag.Contains("obstacle_croco_water"))
+            else if (obstacleName.Contains("obstacle_croco_water"))
             {
                 t.GetComponent<CrocoController>().Bite();
             }

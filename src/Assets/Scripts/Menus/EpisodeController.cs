@@ -30,8 +30,6 @@ public class EpisodeController : MonoBehaviour {
 
 	void Awake() {
 
-		tk2dCamera cam = GameObject.Find(GameParams.MAIN_CAMERA_NAME).GetComponent<tk2dCamera>();
-
 		purchaseManager = GameObject.FindWithTag(GameParams.PURCHASE_MANAGER_NAME).GetComponent<UnibillPaymentController>();
 		mainCameraTransform = GameObject.Find(GameParams.MAIN_CAMERA_NAME).transform;
 

@@ -78,15 +78,14 @@ public class MainMenuController : MonoBehaviour
 	private void Awake()
 	{
 		this.purchaseManager = GameObject.FindWithTag(GameParams.PURCHASE_MANAGER_NAME).GetComponent<UnibillPaymentController>();
-		tk2dCamera component = GameObject.Find(GameParams.MAIN_CAMERA_NAME).GetComponent<tk2dCamera>();
 		this.mainCameraTransform = GameObject.Find(GameParams.MAIN_CAMERA_NAME).transform;
 		this.anchorMiddleCenter = GameUtils.FindChild(this.mainCameraTransform.gameObject, "anchor_middle_center").transform;
 		this.currencyMeter = GameUtils.FindChild(this.mainCameraTransform.gameObject, "currency_meter");
 		this.currencyMeterPos = this.currencyMeter.transform.localPosition;
 		this.currencyMeterController = this.currencyMeter.GetComponent<CurrencyMeterController>();
 		this.faderController = GameUtils.FindChild(this.mainCameraTransform.gameObject, "fader").GetComponent<FaderController>();
-		Transform transform = GameUtils.FindChild(this.mainCameraTransform.gameObject, "main_bg").transform;
-		PortingHelper.FitBackground(transform);
+		Transform bg = GameUtils.FindChild(this.mainCameraTransform.gameObject, "main_bg").transform;
+		PortingHelper.FitBackground(bg);
 		this.pooMenuAnimController = GameUtils.FindChild(base.gameObject, "poo_anim").GetComponent<PooMenuAnimController>();
 		this.pooMenuAnimController.Hide();
 		this.gameLogo = GameUtils.FindChild(base.gameObject, "game_logo");
@@ -354,9 +353,9 @@ public class MainMenuController : MonoBehaviour
 	public void ShowLoadingText(Transform parent, Vector3 localPos)
 	{
 		this.faderController.SetActive();
-		GameObject gameObject = UnityEngine.Object.Instantiate(this.loadingTextPrefab) as GameObject;
-		gameObject.transform.parent = parent;
-		gameObject.transform.localPosition = localPos;
+		GameObject loadingText = UnityEngine.Object.Instantiate(this.loadingTextPrefab) as GameObject;
+		loadingText.transform.parent = parent;
+		loadingText.transform.localPosition = localPos;
 	}
 	public void ShakeToilet()
 	{

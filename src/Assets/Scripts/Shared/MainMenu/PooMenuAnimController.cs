@@ -28,23 +28,23 @@ public class PooMenuAnimController : MonoBehaviour
 	}
 	public void Flush()
 	{
-		float num = 0f;
+		float destY = 0f;
 		if (this.displayType == 0)
 		{
 			base.transform.localPosition = new Vector3(-27f, 900f, -10f);
-			num = -280f;
+			destY = -280f;
 		}
 		else if (this.displayType == 1)
 		{
 			base.transform.localPosition = new Vector3(0f, 1000f, 100f);
-			num = -200f;
+			destY = -200f;
 		}
 		base.transform.localScale = new Vector3(25f, 25f, 25f);
 		this.poo.SetActive(true);
 		iTween.MoveTo(base.gameObject, iTween.Hash(new object[]
 		{
 			"y",
-			num,
+			destY,
 			"time",
 			0.6f,
 			"easetype",
