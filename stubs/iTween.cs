@@ -31,11 +31,18 @@ public class iTween : MonoBehaviour
 
 	public static void Stop(GameObject target) { Stop(target, ""); }
 
-	// the tweens of that object whose type (+ method) starts with the given string, as the real one, or with that "name"
+	// the tweens of that object whose type (+ method) starts with the given string, as the real one
 	public static void Stop(GameObject target, string type)
 	{
 		foreach (iTween t in Tweens(target))
-			if ((t.type + t.method).StartsWith(type, StringComparison.OrdinalIgnoreCase) || type.Equals(t.args["name"])) t.Dispose();
+			if ((t.type + t.method).StartsWith(type, StringComparison.OrdinalIgnoreCase)) t.Dispose();
+	}
+
+	// the tweens of that object launched with that "name"
+	public static void StopByName(GameObject target, string name)
+	{
+		foreach (iTween t in Tweens(target))
+			if (name.Equals(t.args["name"])) t.Dispose();
 	}
 
 	static iTween[] Tweens(GameObject target)

@@ -167,6 +167,12 @@ public class JobTests : GameTest {
 		Assert.Equal(100, Coins());
 		Assert.NotNull(Find<UnibillMoreCoinsController>());
 		Assert.Equal(MainMenuController.MenuScreen.MORE_COINS_POPUP, MainMenuController.SCREEN);
+
+		// too few coins while play's flush blocks the buttons: no more-coins popup, the menu stays
+		Play("send UnibillMoreCoinsController Play", "send MainMenuController Back", "wait 1");
+		Play("send PlayButtonController PressedClick", "send HeroUpgradeController Upgrade", "wait 0.5");
+		Assert.True(Child(Find<MainMenuController>(), "main_menu").activeSelf && Child(Find<MainMenuController>(), "poo_upgrade").activeSelf);
+		Assert.Null(Find<UnibillMoreCoinsController>());
 	}
 
 	[Fact]
@@ -197,6 +203,12 @@ public class JobTests : GameTest {
 		Launch();
 		Play("send TabController UpgradePoo", "wait 1");
 		PermanentFeatureController all = All<PermanentFeatureController>().First(f => f.featureName == "upgrade_all");
+		// while the language popup blocks the buttons, neither purchase opens and the page stays
+		Play("send MainMenuController ShowLangPopup", "wait 1");
+		Play("send PermanentFeatureController@buy_doubler Buy", "send PermanentFeatureController@buy_upgrade_all Buy");
+		Assert.True(Child(Find<MainMenuController>(), "poo_upgrade").activeSelf);
+		Assert.Null(Find<UnibillPermanentPowerupController>());
+		Play("send LangPopupController Back", "wait 1");
 		Play("send PermanentFeatureController@buy_upgrade_all Buy", "wait 1");
 		Assert.True(Child(Find<UnibillPermanentPowerupController>(), "payment_failed").activeSelf);
 		Play("send UnibillPermanentPowerupController Play", "wait 0.5");
@@ -326,7 +338,11 @@ public class JobTests : GameTest {
 	[Fact]
 	public void Job10_TapsMoveTheHeroLaneByLaneTurnSpeedChangesIt() {
 		StartToMainMenu();
-		Play("send PlayButtonController PressedClick", "wait 3");
+		Play("send PlayButtonController PressedClick");
+		WaitFor(() => GameState.CURRENT_STATE == GameState.State.GAME_PLAY, 3);
+		Assert.Null(Hero); // the poo still drops in: a tap does nothing
+		Play("tap 100 400", "wait 1.8");
+		Assert.Equal(6, GameState.HERO_LANE_POS);
 		Func<float> x = () => Hero.transform.localPosition.x;
 		Play("tap 100 400");
 		Assert.Equal(5, GameState.HERO_LANE_POS);
@@ -370,15 +386,25 @@ public class JobTests : GameTest {
 		Play("wait " + (GameState.MAGNET_ACTIVE_TIME + 0.5f));
 		Assert.False(GameState.MAGNET_ACTIVE);
 		Assert.False(GameState.PAPER_DOUBLER_ACTIVE);
-		Play("wait " + (GameState.ARMOR_ACTIVE_TIME - GameState.MAGNET_ACTIVE_TIME));
+		// a new doubler shows on every paper, those it ran out on while blinking too
+		Collect("CoinDoublerController", "paper_doubler");
+		Play("wait 0.1");
+		Assert.All(All<PaperController>(), p => Assert.True(Child(p, "doubler").activeSelf && Child(p, "doubler").renderer.enabled));
+		Play("wait " + (GameState.ARMOR_ACTIVE_TIME - GameState.MAGNET_ACTIVE_TIME - 0.1f));
 		Assert.False(GameState.ARMOR_ACTIVE);
 
-		string[] gifts = { "magnet", "armor", "turn_faster", "turn_slower" };
-		Func<int> powerups = () => All<AbstractItemController>().Count(p => gifts.Any(g => p.name.StartsWith(g)));
-		int before = powerups();
-		Powerup("mistery_box");
-		Play("wait 0.3");
-		Assert.Equal(before + 1, powerups());
+		// each box gives one of the five powerups; boxes enough give each of them
+		string[] gifts = { "magnet", "armor", "turn_faster", "turn_slower", "paper_doubler" };
+		Func<List<AbstractItemController>> powerups = () => All<AbstractItemController>().Where(p => gifts.Any(g => p.name.StartsWith(g))).ToList();
+		HashSet<string> given = new HashSet<string>();
+		for (int box = 0; box < 20 && given.Count < gifts.Length; box++) {
+			List<AbstractItemController> before = powerups();
+			Powerup("mistery_box");
+			Play("wait 0.3");
+			AbstractItemController gift = Assert.Single(powerups().Except(before));
+			given.Add(gifts.First(g => gift.name.StartsWith(g)));
+		}
+		Assert.Equal(gifts.Length, given.Count);
 	}
 
 	[Fact]
@@ -409,10 +435,18 @@ public class JobTests : GameTest {
 			Play("contact HeroController " + kind.Name);
 		}
 		Assert.Equal(HeroState.HERO_PLAYING, GameState.HERO_STATE); // the armor takes them all
+		Assert.Contains(All<iTween>(), t => t.name == "segments"); // the track shakes
 		Play("wait " + GameState.ARMOR_ACTIVE_TIME);
-		Play(killer());
+		// a crocodile right of the hero turns to it to bite; what the dead hero meets next kills it no more
+		spawn.SpawnObstacleWater(Find<SegmentController>().transform, "obstacle_croco_water");
+		Play("wait 0.2");
+		CrocoController croco = Find<CrocoController>();
+		croco.transform.position = new Vector3(GameState.HERO_X_POS + 200, GameState.HERO_Y_POS, 100);
+		Play("contact HeroController CrocoController");
 		Assert.Equal(HeroState.HERO_DESTROYED, GameState.HERO_STATE);
-		Play("wait 2");
+		Assert.Equal(180, Child(croco, "pivot").transform.localEulerAngles.y);
+		Play("contact HeroController CrocoController", "contact HeroController BombController", "wait 2");
+		Assert.Single(All<ReviveController>());
 		Assert.Equal("50", Text(Find<ReviveController>(), "item_price_value"));
 		Play("send ReviveController Revive");
 		WaitFor(() => GameState.HERO_STATE == HeroState.HERO_PLAYING, 3);
@@ -422,8 +456,12 @@ public class JobTests : GameTest {
 		Assert.Equal(HeroState.HERO_PLAYING, GameState.HERO_STATE);
 
 		Play("wait " + GameState.HERO_REVIVE_IMMORTAL_TIME);
-		Play(killer());
+		// acid: the hero fades out green
+		spawn.SpawnObstacleGround(Find<SegmentController>().transform, "obstacle_acid_ground");
+		tk2dSprite acid = Child(Child(Hero, "death_acid").transform, "img").AddComponent<tk2dSprite>();
+		Play("contact HeroController AcidController", "wait 0.1");
 		Assert.Equal(HeroState.HERO_DESTROYED, GameState.HERO_STATE);
+		Assert.StartsWith("RGBA(0.478, 0.996, 0.667, 0.9", acid.color.ToString());
 		Play("wait 2");
 		Assert.Equal("100", Text(Find<ReviveController>(), "item_price_value"));
 		Play("send ReviveController Exit", "wait 2");
@@ -448,12 +486,26 @@ public class JobTests : GameTest {
 		Play("wait 1");
 		Assert.InRange(enemy.transform.localPosition.y, -330, -230); // 3 x 40 closer
 		Assert.Equal(HeroState.HERO_PLAYING, GameState.HERO_STATE);
+		// a hit obstacle's smoke goes with it; back from the pool and gone again unhit, it takes no other's smoke
+		SpawnController spawn = Find<SpawnController>();
+		SmallObstacleController hit = Find<SmallObstacleController>();
+		Play("contact HeroController SmallObstacleController");
+		spawn.DespawnObstacle(hit.transform);
+		SmallObstacleController next = Find<SmallObstacleController>();
+		Play("contact HeroController SmallObstacleController");
+		SmokeController smoke = next.gameObject.GetComponentsInChildren<SmokeController>()[0];
+		while (spawn.SpawnObstacleGround(Find<SegmentController>().transform, "obstacle_small_ground") != hit.transform) { }
+		spawn.DespawnObstacle(hit.transform);
+		Assert.True(smoke.gameObject.activeSelf);
 
 		Play("contact HeroController EnemyChaseController");
 		Assert.Equal(HeroState.HERO_DESTROYED, GameState.HERO_STATE);
 		Play("wait 2");
 		Assert.NotNull(Find<LevelFailedController>()); // no revive after the bite
 		Assert.Null(Find<ReviveController>());
+		spawn.SpawnChaseEnemy(); // another one that reaches the dead hero ends nothing more
+		Play("contact HeroController EnemyChaseController", "wait 2");
+		Assert.Single(All<LevelFailedController>());
 	}
 
 	[Fact]
@@ -477,6 +529,9 @@ public class JobTests : GameTest {
 					Child(boss, "enemy_bar_value").GetComponent<tk2dClippedSprite>().ClipRect.ToString());
 			}
 		}
+		Find<SpawnController>().SpawnGreenDynamiteFlying(boss.transform.position);
+		Play("contact GreenDynamiteFlyingController EnemyBossController"); // a late hit while it explodes
+		Assert.Equal(0, GameState.ENEMY_BOSS_HP);
 		Play("wait 0.5");
 		Assert.Null(Find<EnemyBossController>());
 		Assert.NotNull(Find<EnemyBossExplosionController>());

@@ -141,10 +141,10 @@ public class CrocoController : LightPoolableController {
 
 	public void Bite() {
 		if (this.transform.position.x > GameState.HERO_X_POS) {
-			TurnRight();
+			TurnLeft();
 		}
 		else if (this.transform.position.x < GameState.HERO_X_POS) {
-			TurnLeft();
+			TurnRight();
 		}
 		heroAttacked = true;
 	}

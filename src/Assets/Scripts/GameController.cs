@@ -90,7 +90,7 @@ public class GameController : MonoBehaviour, ITouchListener {
 		faderController = GameUtils.FindChild(hudCamera.gameObject, "fader").GetComponent<FaderController>();
 		
 		segments = GameObject.Find("segments");
-		segments = GameObject.Find("items");
+		items = GameObject.Find("items");
 		
 		paperMeter = GameObject.Find("gp_paper_meter");
 		paperMeterController = paperMeter.GetComponent<PaperMeterController>();
@@ -364,7 +364,7 @@ public class GameController : MonoBehaviour, ITouchListener {
 	}
 	
 	public void TouchStarted (TouchController.TouchObject touch) {
-		if(GameState.CURRENT_STATE != GameState.State.GAME_PLAY) {
+		if(GameState.CURRENT_STATE != GameState.State.GAME_PLAY || heroController == null) {
 			return;
 		}
 		
@@ -391,7 +391,7 @@ public class GameController : MonoBehaviour, ITouchListener {
 	}
 
 	public void TouchEnded (TouchController.TouchObject touch) {
-		if(GameState.CURRENT_STATE != GameState.State.GAME_PLAY) {
+		if(GameState.CURRENT_STATE != GameState.State.GAME_PLAY || heroController == null) {
 			return;
 		}
 		heroController.TouchEnded();
@@ -740,10 +740,10 @@ public class GameController : MonoBehaviour, ITouchListener {
 	
 	public void ShakeItems(bool limit) {
 		if(limit) {
-			iTween.ShakePosition(segments, iTween.Hash("x", 20 ,"y",20 ,"z", 0, "time", 0.5f, "oncomplete", "ShakeDone", "oncompletetarget", gameObject));
+			iTween.ShakePosition(items, iTween.Hash("x", 20 ,"y",20 ,"z", 0, "time", 0.5f, "oncomplete", "ShakeDone", "oncompletetarget", gameObject));
 		}
 		else {
-			iTween.ShakePosition(segments, iTween.Hash("x", 20 ,"y",20 ,"z", 0, "time", 0.5f, "oncompletetarget", gameObject));
+			iTween.ShakePosition(items, iTween.Hash("x", 20 ,"y",20 ,"z", 0, "time", 0.5f, "oncompletetarget", gameObject));
 		}
 	}
 	

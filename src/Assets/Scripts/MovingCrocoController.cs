@@ -242,11 +242,11 @@ public class MovingCrocoController : AbstractMovingController
     {
         if (transform.position.x > GameState.HERO_X_POS)
         {
-            TurnRight();
+            TurnLeft();
         }
         else if (transform.position.x < GameState.HERO_X_POS)
         {
-            TurnLeft();
+            TurnRight();
         }
 
         heroAttacked = true;

@@ -33,6 +33,7 @@ public class SmallObstacleController : PoolableItemController
         if (smokeTransform != null)
         {
             spawnController.DespawnObstacle(smokeTransform);
+            smokeTransform = null;
         }
     }
 

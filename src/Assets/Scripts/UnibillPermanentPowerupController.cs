@@ -118,6 +118,8 @@ public class UnibillPermanentPowerupController : MonoBehaviour
 
 	public void InitPayment() {
 		if (UnibillPaymentController.BILLER_READY) {
+			processPayment			= true;
+			startTimeSinceStartup	= Time.realtimeSinceStartup;
 			paymentController.InitiatePurchase(permanentPowerupProductId);
 		} else {
 			OnPurchaseFailed(null);

@@ -276,7 +276,7 @@ public class EnemyBossController : PoolableItemController {
 	public void ObstacleCollided(string name){
 		if(name == "obstacle_green_dynamite_flying")
 		{
-			if(estate == EState.OUT)
+			if(estate == EState.OUT || estate == EState.EXPLODE)
 				return;
 			
 			_hp -= GameState.ENEMY_BOSS_DAMAGE_POINTS;

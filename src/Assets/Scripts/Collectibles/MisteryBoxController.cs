@@ -46,7 +46,7 @@ public class MisteryBoxController : PoolableItemController {
 		myPs.Play();
 		Vector3 starsPos = new Vector3(transform.position.x, transform.position.y, transform.position.z - 105f);
 		spawnController.SpawnStarsBloom(starsPos);
-		int randPowerup = Random.Range(0, 4);
+		int randPowerup = Random.Range(0, 5);
 		if(randPowerup == 0) {
 			if(itemStatic) {
 				spawnController.SpawnPowerup("magnet", transform.position);

@@ -53,7 +53,9 @@ public class PaperController : PoolableItemController {
 	}
 
 	public void DisableDoubler() {
+		doubler.renderer.enabled = true;
 		doubler.SetActive(false);
+		blinkDoublerEnabled = false;
 	}
 
 	public void HeroCollided() {

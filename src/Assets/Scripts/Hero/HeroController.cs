@@ -148,6 +148,7 @@ public class HeroController : MonoBehaviour
         _speedX = GameState.HERO_SPEED_X;
 
         moves.Clear();
+        currentMove = null;
 
         ResetEmos();
 
@@ -174,9 +175,9 @@ public class HeroController : MonoBehaviour
 
     public void StopPulse()
     {
-        iTween.Stop(gameObject, "hero_pulse");
+        iTween.StopByName(normal, "hero_pulse");
 
-        gameObject.transform.localScale = new Vector3(1, 1, 1);
+        normal.transform.localScale = new Vector3(1, 1, 1);
     }
 
     public void ResetEmos()
@@ -885,6 +886,9 @@ public class HeroController : MonoBehaviour
         }
         else
         {
+            if (GameState.HERO_STATE == HeroState.HERO_DESTROYED)
+                return;
+
             MusicManager.GetInstance().PlaySound("crocko_shark_dead", 0.7f);
 
             GameState.SetHeroState(HeroState.HERO_DESTROYED);
@@ -929,6 +933,9 @@ public class HeroController : MonoBehaviour
         }
         else
         {
+            if (GameState.HERO_STATE == HeroState.HERO_DESTROYED)
+                return;
+
             GameState.SetHeroState(HeroState.HERO_DESTROYED);
 
             GameState.HERO_SPEED_Y = 0;
@@ -968,6 +975,9 @@ public class HeroController : MonoBehaviour
 
     public void CollisionWithEnemyChase(Transform t)
     {
+        if (GameState.HERO_STATE == HeroState.HERO_DESTROYED)
+            return;
+
         GameState.SetHeroState(HeroState.HERO_DESTROYED);
 
         MusicManager.GetInstance().PlaySound("crocko_shark_dead", 0.7f);

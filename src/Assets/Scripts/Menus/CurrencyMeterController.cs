@@ -93,6 +93,7 @@ public class CurrencyMeterController : MonoBehaviour {
 	private void PunchIcon() {
 		if( punch ) return;
 		
+		punch = true;
 		iTween.PunchScale(ico, iTween.Hash("x", 1.5f,
 		                                   "y", 1.5f,
 		                                   "z", 1.5f,

@@ -248,6 +248,8 @@ public class UnibillMoreCoinsController : MonoBehaviour {
 	
 	public void InitPayment() {
 		if(UnibillPaymentController.BILLER_READY){
+			processPayment = true;
+			startTimeSinceStartup = Time.realtimeSinceStartup;
 			paymentController.InitiatePurchase(selectedBundleProductId);
 		}else{
 			OnPurchaseFailed(null);

@@ -39,7 +39,7 @@ public class HeroAcidDeathController : MonoBehaviour {
             }
             if (doAlpha){
                 currAlpha -= 5f;
-                GameUtils.SetColorFromRoot(gameObject, new Color(122, 254, 170, currAlpha / 255f));
+                GameUtils.SetColorFromRoot(gameObject, new Color(122f/255f, 254f/255f, 170f/255f, currAlpha / 255f));
                 if (currAlpha <= 0)
                     doAlpha = false;
             }

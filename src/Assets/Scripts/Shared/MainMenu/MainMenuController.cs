@@ -392,6 +392,10 @@ public class MainMenuController : MonoBehaviour
 	}
 	public void PlusCoins()
 	{
+		if (MainMenuController.BUTTONS_BLOCKED)
+		{
+			return;
+		}
 		if (MainMenuController.SCREEN == MainMenuController.MenuScreen.MAIN_MENU)
 		{
 			this.MainMenuVisible(false);
@@ -450,11 +454,11 @@ public class MainMenuController : MonoBehaviour
 	}
 	public void ShowPermanentDoubler()
 	{
-		this.pooUpgrade.SetActive(false);
 		if (MainMenuController.BUTTONS_BLOCKED)
 		{
 			return;
 		}
+		this.pooUpgrade.SetActive(false);
 		MainMenuController.BUTTONS_BLOCKED = true;
 		this.purchaseManager.ShowPermanentDoublerPopup();
 		this.faderController.SetActive();
@@ -462,11 +466,11 @@ public class MainMenuController : MonoBehaviour
 	}
 	public void ShowPermanentUpgradeAll()
 	{
-		this.pooUpgrade.SetActive(false);
 		if (MainMenuController.BUTTONS_BLOCKED)
 		{
 			return;
 		}
+		this.pooUpgrade.SetActive(false);
 		MainMenuController.BUTTONS_BLOCKED = true;
 		this.purchaseManager.ShowPermanentUpgradeAllPopup();
 		this.faderController.SetActive();
